@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Only ConcreteParticles is pooled. Any other type gets null.
+/// Only CONCRETE is pooled. Any other type gets null.
 /// </summary>
 public class ObjectPooler : MonoBehaviour {
 
@@ -44,7 +44,7 @@ public class ObjectPooler : MonoBehaviour {
 
     public GameObject GetPooledObject(PoolObjectType objectType)
     {
-        if(objectType == PoolObjectType.ConcreteParticles)
+        if(objectType == PoolObjectType.CONCRETE)
         {
             for(i=0; i< concretePool.Count; i++)
             {

@@ -1,0 +1,98 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves and turns our player from the touch axes RoomUI copies into GameSettings, and takes the
+/// jump, crouch and aim button flags.
+/// </summary>
+public class FPSController : MonoBehaviour {
+
+	public Transform playerCamera;
+	public float moveSpeed = 5;
+	public float jumpTime = 0.5f;
+
+	[HideInInspector]
+	public bool isJumping;
+	[HideInInspector]
+	public bool isCrouching;
+	[HideInInspector]
+	public bool isAiming;
+
+	private PlayerNetwork playerNetwork;
+	private float pitch;
+	private float jumpEndTime;
+	private FPSWeapon aimedWeapon;
+	private Camera cam;
+	private float defaultFOV;
+
+	void Start () {
+		playerNetwork = GetComponent<PlayerNetwork> ();
+		if (playerCamera != null) {
+			cam = playerCamera.GetComponent<Camera> ();
+			if (cam != null) {
+				defaultFOV = cam.fieldOfView;
+			}
+		}
+	}
+
+	void Update () {
+		RoomController rc = RoomController.Instance;
+		if (rc == null || rc.ourPlayer == null || rc.ourPlayer != playerNetwork || playerNetwork.playerKilled) {
+			return;
+		}
+
+		// x strafes, y goes forward.
+		Vector3 move = transform.right * GameSettings.moveDirection.x + transform.forward * GameSettings.moveDirection.y;
+		transform.position = transform.position + move * moveSpeed * Time.deltaTime;
+
+		// Yaw turns the body, pitch only the camera.
+		transform.Rotate (0, GameSettings.lookDirection.x * GameSettings.mouseSensitivity, 0);
+		pitch = Mathf.Clamp (pitch - GameSettings.lookDirection.y * GameSettings.mouseSensitivity, -80f, 80f);
+		if (playerCamera != null) {
+			playerCamera.localRotation = Quaternion.Euler (pitch, 0, 0);
+		}
+
+		if (isJumping && Time.time >= jumpEndTime) {
+			isJumping = false;
+		}
+		if (GameSettings.mobileJumping) {
+			GameSettings.mobileJumping = false;
+			if (!isJumping) {
+				isJumping = true;
+				jumpEndTime = Time.time + jumpTime;
+			}
+			TutorialPressed (rc, Tutorial_Manager.ButtonType.Jump);
+		}
+
+		if (GameSettings.mobileCrounch) {
+			GameSettings.mobileCrounch = false;
+			isCrouching = !isCrouching;
+			TutorialPressed (rc, Tutorial_Manager.ButtonType.Crouch);
+		}
+
+		if (GameSettings.mobileAiming) {
+			GameSettings.mobileAiming = false;
+			SetAim (!isAiming);
+		}
+		// Switching weapons ends the aim.
+		if (isAiming && playerNetwork.playerWeapons.currentSelectedWeapon != aimedWeapon) {
+			SetAim (false);
+		}
+	}
+
+	void SetAim(bool aim){
+		FPSWeapon weapon = playerNetwork.playerWeapons.currentSelectedWeapon;
+		isAiming = aim && weapon != null;
+		aimedWeapon = isAiming ? weapon : null;
+		// A weapon whose aimFOV is not 35 has a scope, which RoomUI shows from currentScopeTexture.
+		GameSettings.currentScopeTexture = (isAiming && weapon.wSettings.aimFOV != 35) ? weapon.wSettings.scopeTexture : null;
+		if (cam != null) {
+			cam.fieldOfView = isAiming ? weapon.wSettings.aimFOV : defaultFOV;
+		}
+	}
+
+	void TutorialPressed(RoomController rc, Tutorial_Manager.ButtonType button){
+		if (rc.IsTutorialRoom && Tutorial_Manager.Instance != null) {
+			Tutorial_Manager.Instance.SetButtonPressedTrue (button);
+		}
+	}
+}
