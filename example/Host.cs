@@ -37,7 +37,7 @@ public static class Host
 
 	public static string Do(string line)
 	{
-		StringBuilder output = new StringBuilder("> " + line + "\n");
+		StringBuilder output = new StringBuilder();
 		TextWriter console = Console.Out;
 		StringWriter captured = new StringWriter();
 		Console.SetOut(captured);
@@ -53,7 +53,7 @@ public static class Host
 		{
 			Console.SetOut(console);
 		}
-		return captured.ToString() + output.ToString();
+		return "> " + line + "\n" + captured.ToString() + output.ToString();
 	}
 
 	static void Run(string line, StringBuilder output)
