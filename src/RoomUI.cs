@@ -1545,7 +1545,7 @@ public class RoomUI : MonoBehaviour {
 	}
 
 	public void SetRewardPanel(bool active){
-        rewardPanel.SetActive(false);
+        rewardPanel.SetActive(active);
 	}
 
 	public void SetFreeDollarButtonInteractivity(bool isInteractive){
