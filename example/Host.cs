@@ -26,6 +26,7 @@ public static class Host
 		prefsFile = prefsPath;
 		Engine.Reset();
 		PhotonServer.Reset();
+		Screen.SetResolution(1920, 1080, true);
 		typeof(GameSettings).TypeInitializer.Invoke(null, null);
 		PlayerPrefs.DeleteAll();
 		if (prefsFile != null)
@@ -43,7 +44,7 @@ public static class Host
 		Console.SetOut(captured);
 		try
 		{
-			Run(line.Trim(), output);
+			Run(line.TrimStart(), output);
 		}
 		catch (Exception e)
 		{
@@ -61,7 +62,8 @@ public static class Host
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0)
 			return;
-		string rest = words.Length > 3 ? string.Join(" ", words.Skip(3)) : string.Empty;
+		string[] parts = line.Split(' ', 4);
+		string rest = parts.Length > 3 ? parts[3] : string.Empty;
 		switch (words[0])
 		{
 			case "wait":

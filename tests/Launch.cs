@@ -29,6 +29,13 @@ public static class Launch
 		return Host.Do("wait 11");
 	}
 
+	/// <summary>The next launch, from what the last one saved on quit.</summary>
+	public static string Again()
+	{
+		Host.Start(prefsFile);
+		return Host.Do("wait 11");
+	}
+
 	public static string Do(params string[] commands)
 	{
 		return string.Concat(commands.Select(Host.Do));
