@@ -96,7 +96,7 @@ public static class Host
 				TouchScreenKeyboard.current.Finish(line.Length > 9 ? line.Substring(9) : string.Empty);
 				break;
 			case "axis":
-				CF2Input.SetAxis(words[1], Number(words[2]));
+				CF2Input.SetAxis(string.Join(" ", words.Skip(1).Take(words.Length - 2)), Number(words[words.Length - 1]));
 				break;
 			case "swipe":
 				Swipe(Number(words[1]));

@@ -223,6 +223,8 @@ public static class Scenes
 		GameObject camera = Place(New("PlayerCamera", player.transform), 0, 1.7f, 0);
 		camera.AddComponent<Camera>();
 		controller.playerCamera = camera.transform;
+		controller.cameraPoints.Add(Place(New("FirstPersonView", player.transform), 0, 1.7f, 0).transform);
+		controller.cameraPoints.Add(Place(New("ThirdPersonView", player.transform), 0, 2.5f, -3f).transform);
 		Transform hands = camera.transform;
 
 		weapons.primaryWeapons.Add(Weapon(hands, "NoPrimary0", 0, FPSWeapon.WeaponType.Primary, PlayerWeapons.FireType.Gun, 0, 0, 0, 0, 35));

@@ -1,12 +1,15 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Moves and turns our player from the touch axes RoomUI copies into GameSettings, and takes the
-/// jump, crouch and aim button flags.
+/// jump, crouch and aim button flags. Our player's camera points become the room's FollowCam list,
+/// and the camera sits at the one RoomUI's camera button chose (rc.cameraFollow).
 /// </summary>
 public class FPSController : MonoBehaviour {
 
 	public Transform playerCamera;
+	public List<Transform> cameraPoints = new List<Transform>();
 	public float moveSpeed = 5;
 	public float jumpTime = 0.5f;
 
@@ -32,6 +35,11 @@ public class FPSController : MonoBehaviour {
 				defaultFOV = cam.fieldOfView;
 			}
 		}
+		RoomController rc = RoomController.Instance;
+		if (rc != null && rc.ourPlayer == playerNetwork) {
+			rc.FollowCam.Clear ();
+			rc.FollowCam.AddRange (cameraPoints);
+		}
 	}
 
 	void Update () {
@@ -49,6 +57,9 @@ public class FPSController : MonoBehaviour {
 		pitch = Mathf.Clamp (pitch - GameSettings.lookDirection.y * GameSettings.mouseSensitivity, -80f, 80f);
 		if (playerCamera != null) {
 			playerCamera.localRotation = Quaternion.Euler (pitch, 0, 0);
+			if (rc.cameraFollow < rc.FollowCam.Count) {
+				playerCamera.position = rc.FollowCam[rc.cameraFollow].position;
+			}
 		}
 
 		if (isJumping && Time.time >= jumpEndTime) {

@@ -31,6 +31,13 @@ public class FPSWeapon : MonoBehaviour {
 
 	private PlayerWeapons playerWeapons;
 	private float nextFireTime;
+	// A thrown grenade or flash stays in hand until the fire button is let go, so the held button
+	// does not fire the weapon of slot 1 as well.
+	private bool thrown;
+
+	void OnEnable () {
+		thrown = false;
+	}
 
 	void Update () {
 		if (playerWeapons == null) {
@@ -53,12 +60,13 @@ public class FPSWeapon : MonoBehaviour {
 			}
 			break;
 		case PlayerWeapons.FireType.GRENADE_LAUNCHER:
-			if (GameSettings.grenadeShoot) {
-				Throw (rc, true);
-			}
-			break;
 		case PlayerWeapons.FireType.FlashBang:
-			if (GameSettings.flashShoot) {
+			if (thrown && !GameSettings.mobileFiring) {
+				thrown = false;
+				playerWeapons.GetWeaponToSelect (1);
+			} else if (wSettings.fireType == PlayerWeapons.FireType.GRENADE_LAUNCHER && GameSettings.grenadeShoot) {
+				Throw (rc, true);
+			} else if (wSettings.fireType == PlayerWeapons.FireType.FlashBang && GameSettings.flashShoot) {
 				Throw (rc, false);
 			}
 			break;
@@ -108,7 +116,8 @@ public class FPSWeapon : MonoBehaviour {
 	}
 
 	// The grenade or flash is used up: the buy menu and the player forget it, its button goes (the
-	// other one shows when still owned, as RoomUI does) and slot 1 comes back.
+	// other one shows when still owned, as RoomUI does) and slot 1 comes back once the fire button
+	// is let go.
 	void Throw(RoomController rc, bool grenade){
 		if (grenade) {
 			GameSettings.grenadeShoot = false;
@@ -127,6 +136,6 @@ public class FPSWeapon : MonoBehaviour {
 				rc.ru.grenadeButton.SetActive (true);
 			}
 		}
-		playerWeapons.GetWeaponToSelect (1);
+		thrown = true;
 	}
 }

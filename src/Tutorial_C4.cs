@@ -29,6 +29,8 @@ public class Tutorial_C4 : MonoBehaviour {
 		}
 		defused = true;
 		GameSettings.Diffuse = true;
+		// RoomUI's message coroutine looks for the label among the message's active children.
+		RoomController.Instance.ru.bombDiffusedText.SetActive (true);
 		StartCoroutine (RoomController.Instance.ru.UpdateText_Defused (3));
 		if (Tutorial_Manager.Instance != null) {
 			Tutorial_Manager.Instance.DefuseCompleted ();
