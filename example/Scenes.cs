@@ -308,6 +308,10 @@ public static class Scenes
 		ru.scopeTextureTmp = null;
 		ru.rewardPanelWithKillCash.transform.SetParent(ru.rewardPanel.transform, false);
 		ru.rewardPanelWithoutKillCash.transform.SetParent(ru.rewardPanel.transform, false);
+		foreach (Text text in new[] { ru.teamRewardCashText, ru.killRewardCashText, ru.killCountInfoText, ru.totalRewardText })
+			text.transform.SetParent(ru.rewardPanelWithKillCash.transform, false);
+		ru.totalRewardTextNoKillCash.transform.SetParent(ru.rewardPanelWithoutKillCash.transform, false);
+		ru.leaveRoomAttentionCash.transform.SetParent(ru.leaveRoomAttentionPanel.transform, false);
 		foreach (string name in new[] { "pausePanel", "leavingRoomPanel", "leaveRoomAttentionPanel", "rewardPanel", "sniperScope", "winImage",
 			"killedShowText", "ffaWinText", "teamChangedText", "bombHaveText", "bombPlantedText", "bombDiffusedText", "roundBombIcon", "BombI",
 			"BombBorderI", "respawnTimeText", "SpawnButton", "panel_NativeAd_RespawnScreen", "shieldArea", "tutorialPanel", "fireButton",

@@ -348,6 +348,8 @@ public class RoomController : Photon.MonoBehaviour {
 		GameSettings.C4on = true;
 		bombPosition = position;
 		ru.ActivateButtons (7, false);
+		// RoomUI's message coroutines find their label among active children: the message goes on first.
+		ru.bombPlantedText.SetActive (true);
 		StartCoroutine (ru.UpdateText_BombPlanted (3));
 		ru.UpdateImage_Time_BombIcon (true);
 	}
@@ -361,6 +363,7 @@ public class RoomController : Photon.MonoBehaviour {
 		GameSettings.C4on = false;
 		bombDefused = true;
 		GameSettings.Diffuse = true;
+		ru.bombDiffusedText.SetActive (true);
 		StartCoroutine (ru.UpdateText_Defused (3));
 		ru.UpdateImage_Time_BombIcon (false);
 	}
@@ -527,6 +530,7 @@ public class RoomController : Photon.MonoBehaviour {
 			GameSettings.C4Who = RoomString (Constants.C4_WHO);
 			if (GameSettings.C4Who != string.Empty && GameSettings.C4Who == PhotonNetwork.player.NickName) {
 				GameSettings.ShowMessageBombMe = true;
+				ru.bombHaveText.SetActive (true);
 				StartCoroutine (ru.UpdateText_HaveBomb (3));
 			}
 		}

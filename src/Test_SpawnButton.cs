@@ -43,8 +43,8 @@ public class Test_SpawnButton : Photon.MonoBehaviour {
 			// According to team number, get random spawn point
 			if (rc.currentGameMode.gameMode != _GameMode.FFA) {
 				spawnPoint = team == 1 ? 
-					rc.teamASpawnPoints [UnityEngine.Random.Range (0, rc.teamASpawnPoints.Count - 1)] : 
-					rc.teamBSpawnPoints [UnityEngine.Random.Range (0, rc.teamBSpawnPoints.Count - 1)];
+					rc.teamASpawnPoints [UnityEngine.Random.Range (0, rc.teamASpawnPoints.Count)] : 
+					rc.teamBSpawnPoints [UnityEngine.Random.Range (0, rc.teamBSpawnPoints.Count)];
 			} else if (!rc.IsTutorialRoom) {
 
 				// Free-for-all treats both lists as one pool. With 4 A points and 4 B points the
