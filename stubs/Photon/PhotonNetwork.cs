@@ -18,12 +18,9 @@ public static class PhotonNetwork
     public static PhotonPlayer player { get; private set; } = new PhotonPlayer(true, -1, string.Empty);
     public static bool isMessageQueueRunning = true;
     public static float BackgroundTimeout = 60f;
-    public static bool automaticallySyncScene;
 
     public static ConnectionState connectionState { get { return offline ? ConnectionState.Connected : state; } }
     public static bool connected { get { return offline || state == ConnectionState.Connected; } }
-    public static bool connectedAndReady { get { return connected; } }
-    public static bool insideLobby { get { return !offline && state == ConnectionState.Connected && currentRoom == null; } }
     public static Room room { get { return currentRoom; } }
     public static bool inRoom { get { return currentRoom != null; } }
     public static string playerName { get { return player.NickName; } set { player.NickName = value; } }
@@ -72,7 +69,6 @@ public static class PhotonNetwork
         }
     }
 
-    public static int countOfRooms { get { return offline || state != ConnectionState.Connected ? 0 : PhotonServer.Rooms.Count; } }
 
     public static bool ConnectUsingSettings(string gameVersion)
     {

@@ -10,7 +10,6 @@ public class RoomInfo
     public bool IsOpen { get; set; }
     public bool IsVisible { get; set; }
     public Hashtable CustomProperties { get; protected set; }
-    public bool removedFromList;
     protected int playerCount;
 
     public virtual int PlayerCount { get { return playerCount; } }

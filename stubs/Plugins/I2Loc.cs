@@ -23,12 +23,6 @@ namespace I2.Loc
             return languages.Contains(language);
         }
 
-        public static List<string> GetAllLanguages()
-        {
-            Load();
-            return new List<string>(languages);
-        }
-
         public static string GetTranslation(string term)
         {
             Load();

@@ -27,7 +27,7 @@ namespace UnityEngine
 
         internal sealed class PendingInvoke
         {
-            public MonoBehaviour owner; public string method; public double at; public float repeat; public int minFrame; public bool cancelled;
+            public MonoBehaviour owner; public string method; public double at; public int minFrame; public bool cancelled;
         }
 
         // Raised at the start of each frame, before Start/Update.
@@ -48,7 +48,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.now += Time.deltaTime;
-            Time.realNow += FrameTime;
             FrameStart?.Invoke();
 
             foreach (MonoBehaviour mb in Behaviours())
@@ -76,7 +75,7 @@ namespace UnityEngine
             objects.Clear(); components.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear();
             deferred.Clear(); deferredSet.Clear();
             deferDepth = 0; pendingScene = null; inEndOfFrame = false;
-            Time.now = 0; Time.realNow = 0; Time.frameCount = 0; Time.deltaTime = 0f; Time.unscaledDeltaTime = 0f; Time.timeScale = 1f;
+            Time.now = 0; Time.frameCount = 0; Time.deltaTime = 0f; Time.unscaledDeltaTime = 0f; Time.timeScale = 1f;
             Resources.Clear();
             TouchScreenKeyboard.Clear();
             SceneManager.active = new Scene("", -1);
@@ -336,9 +335,9 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new PendingInvoke { owner = owner, method = method, at = Time.now + time, repeat = repeat, minFrame = Time.frameCount + 1 });
+            invokes.Add(new PendingInvoke { owner = owner, method = method, at = Time.now + time, minFrame = Time.frameCount + 1 });
         }
 
         static void RunInvokes()
@@ -348,8 +347,7 @@ namespace UnityEngine
                 if (inv.cancelled) continue;
                 if (inv.owner.destroyed) { inv.cancelled = true; continue; }
                 if (Time.frameCount < inv.minFrame || Time.now < inv.at - Epsilon) continue;
-                if (inv.repeat < 0f) inv.cancelled = true;
-                else { inv.at += inv.repeat; inv.minFrame = Time.frameCount + 1; }
+                inv.cancelled = true;
                 Call(inv.owner, inv.method, NoArgs);
             }
             invokes.RemoveAll(i => i.cancelled);

@@ -17,8 +17,6 @@ namespace UnityEngine.EventSystems
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position;
-        public Vector2 delta;
-        public int pointerId;
     }
 
     public interface IEventSystemHandler { }

@@ -172,7 +172,6 @@ namespace UnityEngine
             foreach (GameObject go in SceneObjects()) if (go.tag == tag) return go;
             return null;
         }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             var list = new List<GameObject>();

@@ -43,13 +43,9 @@ namespace UnityEngine
         public float volume = 1f;
         public bool loop;
         public bool playOnAwake = true;
-        public bool mute;
         [NonSerialized] public List<AudioClip> played = new List<AudioClip>();
-        [NonSerialized] bool playing;
 
-        public bool isPlaying { get { return playing; } }
-        public void Play() { playing = true; played.Add(clip); }
-        public void Stop() { playing = false; }
+        public void Play() { played.Add(clip); }
         public void PlayOneShot(AudioClip clip) { played.Add(clip); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip); }
 

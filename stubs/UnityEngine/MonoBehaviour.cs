@@ -23,8 +23,7 @@ namespace UnityEngine
             foreach (Coroutine co in Engine.coroutines) if (ReferenceEquals(co.owner, this)) co.done = true;
         }
 
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
         public void CancelInvoke()
         {
             foreach (Engine.PendingInvoke inv in Engine.invokes) if (ReferenceEquals(inv.owner, this)) inv.cancelled = true;
@@ -32,12 +31,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             foreach (Engine.PendingInvoke inv in Engine.invokes) if (ReferenceEquals(inv.owner, this) && inv.method == methodName) inv.cancelled = true;
-        }
-        public bool IsInvoking(string methodName)
-        {
-            foreach (Engine.PendingInvoke inv in Engine.invokes)
-                if (ReferenceEquals(inv.owner, this) && inv.method == methodName && !inv.cancelled) return true;
-            return false;
         }
 
         public static void print(object message) { Debug.Log(message); }

@@ -34,7 +34,6 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static void Destroy(Object obj, float t = 0f) { Engine.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
         public static T Instantiate<T>(T original) where T : Object
         {

@@ -10,19 +10,16 @@ namespace UnityEngine
     public static class Time
     {
         internal static double now;       // scaled time, kept in double so waits do not drift
-        internal static double realNow;
         public static float time { get { return (float)now; } }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup { get { return (float)realNow; } }
     }
 
     public static class Random
     {
         static System.Random rng = new System.Random();
-        public static void InitState(int seed) { rng = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
         public static float value { get { return (float)rng.NextDouble(); } }
@@ -58,7 +55,6 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static string lastOpenedURL;
         public static void OpenURL(string url) { lastOpenedURL = url; }
     }
@@ -68,7 +64,6 @@ namespace UnityEngine
         static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
 
         public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { prefs.Remove(key); }
         public static void DeleteAll() { prefs.Clear(); }
         public static void Save() { }
         public static void SetInt(string key, int value) { prefs[key] = value; }
@@ -134,7 +129,6 @@ namespace UnityEngine
         public static void Log(object message) { Console.Out.WriteLine(message); }
         public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }
-        public static void LogFormat(string format, params object[] args) { Console.Out.WriteLine(string.Format(format, args)); }
     }
 
     // No remote configuration is fetched: every key gives the default.
@@ -185,6 +179,5 @@ namespace UnityEngine
         public static TouchScreenKeyboard current { get { return last != null && last.active ? last : null; } }
         internal static void Clear() { last = null; }
         public void Finish(string text) { this.text = text; done = true; active = false; }
-        public void Cancel() { wasCanceled = true; done = true; active = false; }
     }
 }

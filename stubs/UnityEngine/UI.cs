@@ -14,7 +14,6 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
@@ -24,14 +23,11 @@ namespace UnityEngine.UI
     {
         public string text = "";
         public TextAnchor alignment = TextAnchor.UpperLeft;
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
-        public bool preserveAspect;
     }
 
     [RequireComponent(typeof(RectTransform))]
