@@ -107,6 +107,16 @@ public static class Host
 			case "server":
 				PhotonServer.reachable = words[1] == "up";
 				break;
+			case "team":
+				(PhotonNetwork.playerList.FirstOrDefault(p => p.NickName == words[1]) ?? PhotonServer.AddPlayer(PhotonNetwork.room, words[1]))
+					.SetCustomProperties(new Hashtable { { "Team", int.Parse(words[2]) } });
+				break;
+			case "spawn":
+				SpawnOther(words[1], Number(words[2]));
+				break;
+			case "shoot":
+				ShootUs(words[1], words[2]);
+				break;
 			default:
 				output.Append("unknown command\n");
 				return;
@@ -176,7 +186,38 @@ public static class Host
 		PhotonServer.AddRoom(words[1], props, int.Parse(words[5]), int.Parse(words[6]));
 	}
 
-	/// <summary>Active panels, then the texts of active Text and InputField objects.</summary>
+	/// <summary>
+	/// spawn PLAYER DISTANCE: that player's client puts their body DISTANCE ahead of our player's
+	/// camera, facing us, and removes their earlier body.
+	/// </summary>
+	static void SpawnOther(string nickName, float distance)
+	{
+		PhotonPlayer other = PhotonNetwork.playerList.First(p => p.NickName == nickName);
+		PlayerNetwork old = Body(other);
+		if (old != null)
+			PhotonNetwork.Destroy(old.gameObject);
+		Transform camera = RoomController.Instance.ourPlayer.GetComponent<FPSController>().playerCamera;
+		Vector3 ahead = camera.forward;
+		ahead.y = 0;
+		Vector3 position = RoomController.Instance.ourPlayer.transform.position + ahead.normalized * distance;
+		PhotonNetwork.InstantiateFor(other, RoomController.Instance.playerPrefab.name, position, Quaternion.LookRotation(-ahead));
+	}
+
+	/// <summary>shoot PLAYER WEAPON: that player's shot with that weapon of theirs hits our player.</summary>
+	static void ShootUs(string nickName, string weaponName)
+	{
+		PhotonPlayer other = PhotonNetwork.playerList.First(p => p.NickName == nickName);
+		PlayerNetwork body = Body(other);
+		FPSWeapon weapon = body.GetComponentsInChildren<FPSWeapon>(true).First(w => w.weaponName == weaponName);
+		RoomController.Instance.ourPlayer.photonView.RPCFrom(other, "TakeDamage", weapon.wSettings.damage, false, weaponName, body.transform.position);
+	}
+
+	static PlayerNetwork Body(PhotonPlayer owner)
+	{
+		return UnityEngine.Object.FindObjectsOfType<PlayerNetwork>().FirstOrDefault(p => p.photonView.owner == owner);
+	}
+
+	/// <summary>Active panels, then the texts of active Text and InputField objects and the buttons that are not interactable.</summary>
 	static void Show(StringBuilder output)
 	{
 		foreach (GameObject root in Engine.AllObjects.Where(o => o.transform.parent == null && o.activeSelf).ToList())
@@ -191,6 +232,9 @@ public static class Host
 		Text text = node.GetComponent<Text>();
 		if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
 			output.Append(path + ": " + text.text.Replace("\n", "\\n") + "\n");
+		Button button = node.GetComponent<Button>();
+		if (button != null && !button.interactable)
+			output.Append(path + " (not interactable)\n");
 		InputField input = node.GetComponent<InputField>();
 		if (input != null && input.text != string.Empty)
 			output.Append(path + " (input): " + input.text + "\n");

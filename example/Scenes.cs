@@ -19,16 +19,16 @@ public static class Scenes
 		(_GameMode.TDM, 300, 1, 0), (_GameMode.FFA, 300, 1, 0), (_GameMode.DEFUSE, 180, 2, 1),
 		(_GameMode.AK47, 300, 3, 4), (_GameMode.KNIFE, 300, 4, 5), (_GameMode.AWP, 300, 5, 6) };
 
-	// name, cost, clip, reserve, seconds between shots, aim field of view (35: no scope)
-	static readonly (string name, int cost, int clip, int reserve, float rate, float fov)[] primaryData = {
-		("MAC10", 1400, 30, 100, 0.07f, 35), ("P90", 2350, 50, 100, 0.07f, 35), ("MP5", 1500, 30, 120, 0.08f, 35),
-		("AK47", 2700, 30, 90, 0.1f, 35), ("M4A1", 3100, 30, 90, 0.09f, 35), ("SG552", 3500, 30, 90, 0.09f, 35),
-		("AUG", 3500, 30, 90, 0.09f, 35), ("M3", 1700, 8, 32, 0.9f, 35), ("XM1014", 3000, 7, 32, 0.25f, 35),
-		("SCOUT", 2750, 10, 90, 1.25f, 20), ("SG550", 4200, 30, 90, 0.25f, 20), ("AWP", 4750, 10, 30, 1.5f, 15),
-		("M249", 5750, 100, 200, 0.08f, 35), ("FAMAS", 2250, 25, 90, 0.09f, 35) };
-	static readonly (string name, int cost, int clip, int reserve, float rate, float fov)[] secondaryData = {
-		("USP45", 500, 12, 100, 0.15f, 35), ("P228", 600, 13, 52, 0.15f, 35), ("FIVESEVEN", 750, 20, 100, 0.15f, 35),
-		("DEAGLE", 650, 7, 35, 0.25f, 35), ("ELITE", 800, 30, 120, 0.12f, 35) };
+	// name, cost, clip, reserve, seconds between shots, aim field of view (35: no scope), damage
+	static readonly (string name, int cost, int clip, int reserve, float rate, float fov, int damage)[] primaryData = {
+		("MAC10", 1400, 30, 100, 0.07f, 35, 29), ("P90", 2350, 50, 100, 0.07f, 35, 26), ("MP5", 1500, 30, 120, 0.08f, 35, 26),
+		("AK47", 2700, 30, 90, 0.1f, 35, 36), ("M4A1", 3100, 30, 90, 0.09f, 35, 33), ("SG552", 3500, 30, 90, 0.09f, 35, 33),
+		("AUG", 3500, 30, 90, 0.09f, 35, 32), ("M3", 1700, 8, 32, 0.9f, 35, 80), ("XM1014", 3000, 7, 32, 0.25f, 35, 60),
+		("SCOUT", 2750, 10, 90, 1.25f, 20, 75), ("SG550", 4200, 30, 90, 0.25f, 20, 70), ("AWP", 4750, 10, 30, 1.5f, 15, 115),
+		("M249", 5750, 100, 200, 0.08f, 35, 32), ("FAMAS", 2250, 25, 90, 0.09f, 35, 30) };
+	static readonly (string name, int cost, int clip, int reserve, float rate, float fov, int damage)[] secondaryData = {
+		("USP45", 500, 12, 100, 0.15f, 35, 34), ("P228", 600, 13, 52, 0.15f, 35, 32), ("FIVESEVEN", 750, 20, 100, 0.15f, 35, 25),
+		("DEAGLE", 650, 7, 35, 0.25f, 35, 54), ("ELITE", 800, 30, 120, 0.12f, 35, 36) };
 
 	// the main menu's weapon shop: one tab a weapon type, each weapon with its unlock cost
 	static readonly (string tab, (string weapon, int cost)[] items)[] shopData = {
@@ -184,6 +184,12 @@ public static class Scenes
 			}
 		}
 		Place(New("SpawnPoint", points), 0, 0, 0);
+		// the floor, and the walls around it
+		Box(New("Floor", null), 0, -0.5f, 0, 60, 1, 60);
+		Box(New("WallNorth", null), 0, 2, 30, 60, 4, 1);
+		Box(New("WallSouth", null), 0, 2, -30, 60, 4, 1);
+		Box(New("WallEast", null), 30, 2, 0, 1, 4, 60);
+		Box(New("WallWest", null), -30, 2, 0, 1, 4, 60);
 		foreach (string site in new[] { "A", "B" })
 		{
 			GameObject bombSite = New(site, null);
@@ -225,15 +231,18 @@ public static class Scenes
 		controller.playerCamera = camera.transform;
 		controller.cameraPoints.Add(Place(New("FirstPersonView", player.transform), 0, 1.7f, 0).transform);
 		controller.cameraPoints.Add(Place(New("ThirdPersonView", player.transform), 0, 2.5f, -3f).transform);
+		// the body holds the camera, so our own aim starts inside it; the head stands out of the body
+		Box(player, 0, 0, 0, 0.8f, 1.8f, 0.8f).center = new Vector3(0, 0.9f, 0);
+		network.headCollider = Box(New("Head", player.transform), 0, 1.65f, 0, 1f, 0.4f, 1f);
 		Transform hands = camera.transform;
 
 		weapons.primaryWeapons.Add(Weapon(hands, "NoPrimary0", 0, FPSWeapon.WeaponType.Primary, PlayerWeapons.FireType.Gun, 0, 0, 0, 0, 35));
 		weapons.primaryWeapons.Add(Weapon(hands, "NoPrimary1", 1, FPSWeapon.WeaponType.Primary, PlayerWeapons.FireType.Gun, 0, 0, 0, 0, 35));
 		foreach (var w in primaryData)
-			weapons.primaryWeapons.Add(Weapon(hands, w.name, (int)Enum.Parse<PrimaryWeapon>(w.name), FPSWeapon.WeaponType.Primary, PlayerWeapons.FireType.Gun, w.cost, w.clip, w.reserve, w.rate, w.fov));
+			weapons.primaryWeapons.Add(Weapon(hands, w.name, (int)Enum.Parse<PrimaryWeapon>(w.name), FPSWeapon.WeaponType.Primary, PlayerWeapons.FireType.Gun, w.cost, w.clip, w.reserve, w.rate, w.fov, w.damage));
 		foreach (var w in secondaryData)
-			weapons.secondaryWeapons.Add(Weapon(hands, w.name, (int)Enum.Parse<SecondaryWeapon>(w.name), FPSWeapon.WeaponType.Secondary, PlayerWeapons.FireType.Gun, w.cost, w.clip, w.reserve, w.rate, w.fov));
-		weapons.specialWeapons.Add(Weapon(hands, "KNIFE", 0, FPSWeapon.WeaponType.Special, PlayerWeapons.FireType.Knife, 0, 0, 0, 0.5f, 35));
+			weapons.secondaryWeapons.Add(Weapon(hands, w.name, (int)Enum.Parse<SecondaryWeapon>(w.name), FPSWeapon.WeaponType.Secondary, PlayerWeapons.FireType.Gun, w.cost, w.clip, w.reserve, w.rate, w.fov, w.damage));
+		weapons.specialWeapons.Add(Weapon(hands, "KNIFE", 0, FPSWeapon.WeaponType.Special, PlayerWeapons.FireType.Knife, 0, 0, 0, 0.5f, 35, 50));
 		weapons.specialWeapons[0].firstPersonWeapon.bulletRange = 2;
 		weapons.Grenade.Add(Weapon(hands, "NoGrenade", 0, FPSWeapon.WeaponType.Grenade, PlayerWeapons.FireType.GRENADE_LAUNCHER, 0, 0, 0, 0, 35));
 		weapons.Grenade.Add(Weapon(hands, "GRENADE", 1, FPSWeapon.WeaponType.Grenade, PlayerWeapons.FireType.GRENADE_LAUNCHER, 300, 0, 0, 0, 35));
@@ -244,7 +253,7 @@ public static class Scenes
 		return player;
 	}
 
-	static PlayerWeapons.WeaponSet Weapon(Transform hands, string name, int index, FPSWeapon.WeaponType type, PlayerWeapons.FireType fireType, int cost, int clip, int reserve, float rate, float fov)
+	static PlayerWeapons.WeaponSet Weapon(Transform hands, string name, int index, FPSWeapon.WeaponType type, PlayerWeapons.FireType fireType, int cost, int clip, int reserve, float rate, float fov, int damage = 0)
 	{
 		FPSWeapon weapon = New(name, hands).AddComponent<FPSWeapon>();
 		weapon.weaponName = name;
@@ -252,7 +261,7 @@ public static class Scenes
 		weapon.weaponType = type;
 		weapon.weaponImage = new Sprite(name);
 		weapon.wSettings = new FPSWeapon.WeaponSettings { fireType = fireType, clipSize = clip, bulletsPerClip = clip,
-			reserveBullets = reserve, fireRate = rate, aimFOV = fov, scopeTexture = fov != 35 ? new Sprite("Scope") : null };
+			reserveBullets = reserve, fireRate = rate, aimFOV = fov, damage = damage, scopeTexture = fov != 35 ? new Sprite("Scope") : null };
 		weapon.gameObject.SetActive(false);
 		return new PlayerWeapons.WeaponSet { firstPersonWeapon = weapon, weaponCost = cost };
 	}
@@ -409,6 +418,13 @@ public static class Scenes
 	{
 		target.transform.localPosition = new Vector3(x, y, z);
 		return target;
+	}
+
+	static BoxCollider Box(GameObject target, float x, float y, float z, float width, float height, float depth)
+	{
+		BoxCollider box = Place(target, x, y, z).AddComponent<BoxCollider>();
+		box.size = new Vector3(width, height, depth);
+		return box;
 	}
 
 	static GameObject GameObjectOf(object value)

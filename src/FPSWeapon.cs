@@ -17,6 +17,8 @@ public class FPSWeapon : MonoBehaviour {
 		public int reserveBullets;
 		// Seconds between two shots.
 		public float fireRate;
+		// Health a body hit takes; a head hit takes twice as much.
+		public int damage;
 		// 35 means no scope.
 		public float aimFOV = 35;
 		public Sprite scopeTexture;
@@ -88,7 +90,12 @@ public class FPSWeapon : MonoBehaviour {
 		nextFireTime = Time.time + wSettings.fireRate;
 
 		RaycastHit? hit = RaycastManager.instance.centerOfScreenRaycast;
-		if (hit.HasValue) {
+		PlayerNetwork target = hit.HasValue ? hit.Value.collider.GetComponentInParent<PlayerNetwork> () : null;
+		if (target != null) {
+			// Every client applies the damage to that player.
+			bool headshot = hit.Value.collider == target.headCollider;
+			target.photonView.RPC ("TakeDamage", PhotonTargets.All, headshot ? wSettings.damage * 2 : wSettings.damage, headshot, weaponName, playerWeapons.transform.position);
+		} else if (hit.HasValue) {
 			GameObject particle = ObjectPooler.instance.GetPooledObject (PoolObjectType.CONCRETE);
 			if (particle != null) {
 				particle.transform.position = hit.Value.point;

@@ -438,8 +438,7 @@ public class RoomController : Photon.MonoBehaviour {
 		int result = 0;
 		if (mode == _GameMode.DEFUSE && bombDefused) {
 			result = 1;
-		} else if (mode == _GameMode.FFA && elapsed > 1 && IsKillLimitReached ()) {
-			// The first second lets every player's kills from the last round be reset.
+		} else if (mode == _GameMode.FFA && IsKillLimitReached ()) {
 			result = 4;
 		} else if (GameSettings.TimeOff) {
 			if (mode == _GameMode.FFA) {
@@ -498,6 +497,13 @@ public class RoomController : Photon.MonoBehaviour {
 		props [Constants.REFERENCE_TIME] = PhotonNetwork.time;
 		props [Constants.C4_WHO] = string.Empty;
 		PhotonNetwork.room.SetCustomProperties (props);
+		// The master keeps the score (PlayerNetwork.TakeDamage): every player's starts again.
+		Hashtable scores = new Hashtable ();
+		scores [Constants.KILLS] = 0;
+		scores [Constants.DEATHS] = 0;
+		foreach (PhotonPlayer player in PhotonNetwork.playerList) {
+			player.SetCustomProperties (scores);
+		}
 	}
 
 	void EndRound(int status){
@@ -544,15 +550,9 @@ public class RoomController : Photon.MonoBehaviour {
 			ResetBombState ();
 			ru.UpdateImage_Time_BombIcon (false);
 			ru.UpdateImage_WinScreen (0);
-			// A new round after a finished one: scores start again and players respawn.
-			if (previousStatus > 0) {
-				Hashtable props = new Hashtable ();
-				props [Constants.KILLS] = 0;
-				props [Constants.DEATHS] = 0;
-				PhotonNetwork.player.SetCustomProperties (props);
-				if (ourTeam != 0) {
-					PrepareRespawn (ourTeam, false, true);
-				}
+			// A new round after a finished one: players respawn.
+			if (previousStatus > 0 && ourTeam != 0) {
+				PrepareRespawn (ourTeam, false, true);
 			}
 			return;
 		}
@@ -592,7 +592,7 @@ public class RoomController : Photon.MonoBehaviour {
 
 	#region Properties
 
-	static int PlayerInt(PhotonPlayer player, string key){
+	public static int PlayerInt(PhotonPlayer player, string key){
 		object value = player.CustomProperties [key];
 		return value is int ? (int)value : 0;
 	}

@@ -100,12 +100,8 @@ public class RoomTests
 		Assert.Equal("Ann : ", row.leftText.text);
 		Assert.Equal("hi all", row.rightText.text);
 
-		Rc.mc.AddKillFeed("Ann", "AK47Hd", "Bob", Color.blue, Color.red);
 		Rc.mc.AddActionFeed("Bob", "joined", string.Empty, Color.white, Color.white);
 		Launch.Do("wait 0.1");
-		KillFeed kill = Rc.mc.killFeedListParent.GetChild(0).GetComponent<KillFeed>();
-		Assert.Equal("Ann Bob AK47", kill.killerNameText.text + " " + kill.victimNameText.text + " " + kill.weaponImage.sprite.name);
-		Assert.True(kill.headshotImage.gameObject.activeSelf);
 		Assert.Equal("joined", Rc.mc.chatActionFeedListParent.GetChild(0).GetComponent<ActionFeed>().middleText.text);
 	}
 

@@ -16,11 +16,6 @@ public class RoundTests
 		Launch.Do(teamButton != null ? "call Scoreboard " + teamButton : "wait 3", "wait 3.5", "call Test_SpawnButton Click_SpawnPlayerButton");
 	}
 
-	// Nothing here hands out kills: this stands for the kills our player made.
-	static void SetOurKills(int kills)
-	{
-		PhotonNetwork.player.SetCustomProperties(new Hashtable { { "Kills", kills } });
-	}
 
 	static int Status { get { return (int)PhotonNetwork.room.CustomProperties["GameStatus"]; } }
 
@@ -29,8 +24,9 @@ public class RoundTests
 	{
 		Launch.Later("PlayerCurrentCash i 1000", "PlayerCurrentXP i 20");
 		PlayIn("TDM", "Click_TeamSelect_Counter");
-		SetOurKills(2);
-		Launch.Do("wait 100");
+		// two kills: Bob's body ahead, twice, each dead after two shots at the head
+		Launch.Do("team Bob 2", "spawn Bob 5", "axis Fire1 1", "wait 0.2", "axis Fire1 0", "spawn Bob 5", "axis Fire1 1", "wait 0.2", "axis Fire1 0");
+		Launch.Do("wait 99.5");
 		Assert.Matches("^3:1[0-9]$", Rc.ru.roundTimeText.text);
 
 		string shown = Launch.Do("wait 197", "show");
@@ -73,15 +69,17 @@ public class RoundTests
 
 		Launch.Later("PlayerName s Ann", "PlayerCurrentCash i 1000");
 		PlayIn("FFA", null);
-		SetOurKills((int)PhotonNetwork.room.CustomProperties["KillLimit"]);
-		Launch.Do("wait 0.5");
+		// Bob's sniper shots kill us up to the kill limit.
+		Launch.Do("team Bob 1", "spawn Bob 10");
+		for (int kill = 0; kill < (int)PhotonNetwork.room.CustomProperties["KillLimit"]; kill++)
+			Launch.Do("shoot Bob AWP", "wait 3.1", "call Test_SpawnButton Click_SpawnPlayerButton");
 		Assert.Equal(4, Status);
-		Assert.Equal(PhotonNetwork.player, Rc.winningPlayer);
-		Assert.StartsWith("Ann won", Rc.ru.ffaWinText.text);
+		Assert.Equal("Bob", Rc.winningPlayer.NickName);
+		Assert.StartsWith("Bob won", Rc.ru.ffaWinText.text);
 		Launch.Do("wait 5");
-		Assert.Equal(1000 + 350 + 25 * 50, PlayerPrefs.GetInt("PlayerCurrentCash"));
+		Assert.Equal(1000 + 150, PlayerPrefs.GetInt("PlayerCurrentCash"));
 
-		Launch.Do("wait 5", "wait 302");
+		Launch.Do("wait 5", "wait 299");
 		Assert.Equal(4, Status);
 		Assert.Null(Rc.winningPlayer);
 		Assert.Equal("No winning player", Rc.ru.ffaWinText.text);

@@ -113,13 +113,15 @@ public class WeaponTests
 		Launch.Do("swipe -100", "wait 0.1");
 		Assert.Equal("USP45", Held(rc));
 
-		// Twelve shots, then the empty clip stays empty until reloaded. No collider: no hit particle.
+		// Twelve shots at the wall ahead, then the empty clip stays empty until reloaded.
 		Launch.Do("axis Fire1 1", "wait 0.5");
 		Assert.Contains("ammoText: 8 / 100", Launch.Do("show"));
 		Launch.Do("wait 3");
 		Assert.Contains("ammoText: 0 / 100", Launch.Do("axis Fire1 0", "show"));
 		Assert.Contains("ammoText: 12 / 88", Launch.Do("call RoomUI Press_ReloadButton", "show"));
-		Assert.Null(RaycastManager.instance.centerOfScreenRaycast);
+		RaycastHit wall = RaycastManager.instance.centerOfScreenRaycast.Value;
+		Assert.Equal("WallNorth", wall.collider.name);
+		Assert.Contains(Object.FindObjectsOfType<PoolObject>(), particle => particle.transform.position == wall.point);
 
 		Vector3 start = rc.ourPlayer.transform.position;
 		Launch.Do("call RoomUI Press_JumpButton", "call RoomUI Press_CrounchButton", "axis Horizontal 1", "axis Mouse X 1", "wait 0.2");

@@ -206,6 +206,12 @@ public static class PhotonNetwork
 
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)
     {
+        return InstantiateFor(player, prefabName, position, rotation);
+    }
+
+    // Host API too: another player's Instantiate, as PUN delivers it from their client (owned by them).
+    public static GameObject InstantiateFor(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
+    {
         if (currentRoom == null)
         {
             Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room.");
@@ -218,10 +224,10 @@ public static class PhotonNetwork
             return null;
         }
         GameObject go;
-        instantiatingOwner = player;
+        instantiatingOwner = owner;
         try { go = UnityEngine.Object.Instantiate(prefab, position, rotation); }
         finally { instantiatingOwner = null; }
-        foreach (PhotonView view in go.GetComponentsInChildren<PhotonView>(true)) view.owner = player;
+        foreach (PhotonView view in go.GetComponentsInChildren<PhotonView>(true)) view.owner = owner;
         instantiated.Add(go);
         return go;
     }

@@ -11,17 +11,21 @@ public static class PhotonServer
     public static Room AddRoom(string name, Hashtable customProperties, int playerCount, int maxPlayers, bool visible = true)
     {
         Room room = new Room(name, customProperties, (byte)maxPlayers, true, visible, null);
-        for (int i = 1; i <= playerCount; i++)
-        {
-            PhotonPlayer p = new PhotonPlayer(false, 0, "Player" + i);
-            p.CustomProperties["Kills"] = 0;
-            p.CustomProperties["Deaths"] = 0;
-            p.CustomProperties["Ping"] = 0;
-            p.CustomProperties["Team"] = 0;
-            room.AddPlayer(p);
-        }
+        for (int i = 1; i <= playerCount; i++) AddPlayer(room, "Player" + i);
         Rooms.Add(room);
         return room;
+    }
+
+    // Another player's client joins the room, with zeroed stats.
+    public static PhotonPlayer AddPlayer(Room room, string nickName)
+    {
+        PhotonPlayer p = new PhotonPlayer(false, 0, nickName);
+        p.CustomProperties["Kills"] = 0;
+        p.CustomProperties["Deaths"] = 0;
+        p.CustomProperties["Ping"] = 0;
+        p.CustomProperties["Team"] = 0;
+        room.AddPlayer(p);
+        return p;
     }
 
     public static void Reset()

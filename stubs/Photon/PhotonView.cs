@@ -78,8 +78,14 @@ public class PhotonView : Photon.MonoBehaviour
         // Only this client exists in-process, so "others" have nobody to run it.
         if (target == PhotonTargets.Others || target == PhotonTargets.OthersBuffered) return;
         if (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient) return;
+        RPCFrom(PhotonNetwork.player, methodName, parameters);
+    }
+
+    // Host API too: an RPC that another player's client sent to everyone arrives here.
+    public void RPCFrom(PhotonPlayer sender, string methodName, params object[] parameters)
+    {
         object[] args = parameters ?? new object[0];
-        PhotonMessageInfo info = new PhotonMessageInfo(PhotonNetwork.player, PhotonNetwork.time, this);
+        PhotonMessageInfo info = new PhotonMessageInfo(sender, PhotonNetwork.time, this);
         PhotonNetwork.Deliver(() => { if (this != null) Execute(methodName, args, info); });
     }
 

@@ -139,13 +139,32 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { return defaultValue; }
     }
 
-    // No colliders exist in the stand-in, so ray casts hit nothing.
+    // Ray casts against the colliders of active scene objects.
     public static class Physics
     {
-        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance) { return 0; }
-        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance, int layerMask) { return 0; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
+        // The hits within maxDistance, in no particular order, as many as results holds.
+        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance)
+        {
+            int count = 0;
+            foreach (Collider collider in Object.FindObjectsOfType<Collider>())
+            {
+                float distance = collider.Enter(ray);
+                if (distance < 0f || distance > maxDistance || count == results.Length) continue;
+                results[count++] = new RaycastHit { distance = distance, point = ray.origin + ray.direction * distance, collider = collider };
+            }
+            return count;
+        }
+
+        // The nearest hit within maxDistance.
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            RaycastHit[] hits = new RaycastHit[Object.FindObjectsOfType<Collider>().Length];
+            int count = RaycastNonAlloc(ray, hits, maxDistance);
+            hitInfo = default(RaycastHit);
+            for (int i = 0; i < count; i++)
+                if (hitInfo.collider == null || hits[i].distance < hitInfo.distance) hitInfo = hits[i];
+            return count > 0;
+        }
     }
 
     public static class Resources
