@@ -12,6 +12,8 @@ public class FPSController : MonoBehaviour {
 	public List<Transform> cameraPoints = new List<Transform>();
 	public float moveSpeed = 5;
 	public float jumpTime = 0.5f;
+	public float jumpHeight = 1;
+	public float crouchDepth = 0.6f;
 
 	[HideInInspector]
 	public bool isJumping;
@@ -23,6 +25,7 @@ public class FPSController : MonoBehaviour {
 	private PlayerNetwork playerNetwork;
 	private float pitch;
 	private float jumpEndTime;
+	private float groundY;
 	private FPSWeapon aimedWeapon;
 	private Camera cam;
 	private float defaultFOV;
@@ -55,21 +58,19 @@ public class FPSController : MonoBehaviour {
 		// Yaw turns the body, pitch only the camera.
 		transform.Rotate (0, GameSettings.lookDirection.x * GameSettings.mouseSensitivity, 0);
 		pitch = Mathf.Clamp (pitch - GameSettings.lookDirection.y * GameSettings.mouseSensitivity, -80f, 80f);
-		if (playerCamera != null) {
-			playerCamera.localRotation = Quaternion.Euler (pitch, 0, 0);
-			if (rc.cameraFollow < rc.FollowCam.Count) {
-				playerCamera.position = rc.FollowCam[rc.cameraFollow].position;
-			}
-		}
 
-		if (isJumping && Time.time >= jumpEndTime) {
-			isJumping = false;
+		// A jump is an arc up and back down to the height it started from, over jumpTime.
+		if (isJumping) {
+			float left = Mathf.Clamp01 ((jumpEndTime - Time.time) / jumpTime);
+			transform.position = new Vector3 (transform.position.x, groundY + 4 * jumpHeight * left * (1 - left), transform.position.z);
+			isJumping = left > 0;
 		}
 		if (GameSettings.mobileJumping) {
 			GameSettings.mobileJumping = false;
 			if (!isJumping) {
 				isJumping = true;
 				jumpEndTime = Time.time + jumpTime;
+				groundY = transform.position.y;
 			}
 			TutorialPressed (rc, Tutorial_Manager.ButtonType.Jump);
 		}
@@ -77,7 +78,16 @@ public class FPSController : MonoBehaviour {
 		if (GameSettings.mobileCrounch) {
 			GameSettings.mobileCrounch = false;
 			isCrouching = !isCrouching;
+			// The body collider is to be lowered here too, once colliders exist.
 			TutorialPressed (rc, Tutorial_Manager.ButtonType.Crouch);
+		}
+
+		// The camera sits at the chosen point, lowered while crouching.
+		if (playerCamera != null) {
+			playerCamera.localRotation = Quaternion.Euler (pitch, 0, 0);
+			if (rc.cameraFollow < rc.FollowCam.Count) {
+				playerCamera.position = rc.FollowCam[rc.cameraFollow].position - Vector3.up * (isCrouching ? crouchDepth : 0);
+			}
 		}
 
 		if (GameSettings.mobileAiming) {

@@ -732,9 +732,7 @@ public class MainMenu : Photon.MonoBehaviour {
 		UI.SetText_LoadingInfo (LocalizationStrings.Instance.ConnectingPleaseWait, Color.white);
 		UI.ActivatePanel (MainMenuUI.Panel.Loading);
 		PlayerPrefs.SetInt ("StartMoney", startMoney);
-		// Always the first kill limit (25) for FFA; the kill limit buttons change only the index
-		// and the label.
-		StartCoroutine (JoinOrCreateRoom (roomName, availableMaps [selectedMap].mapName, playerLimits [selectedPlayerLimit], gameModeSelectionArray [selectedGameMode].Name, specRoom [selectedSpecRoom], gameModeSelectionArray [selectedGameMode].roundDuration, gameModeSelectionArray[selectedGameMode].gameMode== _GameMode.FFA ? killLimits[0] : -1 ));
+		StartCoroutine (JoinOrCreateRoom (roomName, availableMaps [selectedMap].mapName, playerLimits [selectedPlayerLimit], gameModeSelectionArray [selectedGameMode].Name, specRoom [selectedSpecRoom], gameModeSelectionArray [selectedGameMode].roundDuration, gameModeSelectionArray[selectedGameMode].gameMode== _GameMode.FFA ? killLimits[selectedKillLimit] : -1 ));
 	}
 	//End
 

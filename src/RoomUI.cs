@@ -309,6 +309,7 @@ public class RoomUI : MonoBehaviour {
 		if (gameStatus == 0) {
             //Game started
 			winImage.gameObject.SetActive(false);
+			ffaWinText.gameObject.SetActive(false);
 
 			rc.sb.Close_ScoreboardPanel ();
 
@@ -336,7 +337,7 @@ public class RoomUI : MonoBehaviour {
             winImage.sprite = null;
 			winImage.gameObject.SetActive(false);
 			ffaWinText.text = LocalizationStrings.Instance.Draw;
-			ffaWinText.gameObject.SetActive(false);
+			ffaWinText.gameObject.SetActive(true);
             roundScoresPanel.SetActive(false);
             if (!rc.IsTutorialRoom)
             {
@@ -348,7 +349,7 @@ public class RoomUI : MonoBehaviour {
 			// With no winner the localized no-winner string is shown. Otherwise it is the nickname
 			// followed by the localized "won".
 			ffaWinText.text = rc.winningPlayer == null ? LocalizationStrings.Instance.NoWinningPlayer.ToString() : rc.winningPlayer.NickName + " " + LocalizationStrings.Instance.Won + "\n\n";
-			ffaWinText.gameObject.SetActive (false);
+			ffaWinText.gameObject.SetActive (true);
             roundScoresPanel.SetActive(false);
             if (!rc.IsTutorialRoom)
             {

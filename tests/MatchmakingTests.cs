@@ -115,6 +115,7 @@ public class MatchmakingTests
 		Launch.Do("type MainMenuUI input_createRoom_roomName MyRoom", "call MainMenu Click_CreateRoom_Create", "wait 2");
 		InRoom("MyRoom", "Depot", "FFA");
 		Assert.Equal(8, PhotonNetwork.room.MaxPlayers);
+		Assert.Equal(75, PhotonNetwork.room.CustomProperties["KillLimit"]);
 		Assert.Equal("OPEN", PhotonNetwork.room.CustomProperties["SpecMode"]);
 		Assert.Equal(800, PlayerPrefs.GetInt("StartMoney"));
 	}

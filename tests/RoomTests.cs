@@ -84,7 +84,7 @@ public class RoomTests
 		Assert.Equal(new[] { "Player1", "Ann" }, Rc.sb.scrCountersListParent.Cast<Transform>().Select(row => row.name));
 		ScoreboardListItem row2 = Rc.sb.scrTeroristListParent.GetChild(0).GetComponent<ScoreboardListItem>();
 		Assert.Equal("Player2 3 1 0", string.Join(" ", row2.playerNameText.text, row2.killText.text, row2.deathsText.text, row2.pingText.text));
-		Assert.Contains("Ann/pingText: 50", shown);
+		Assert.Contains("Ann/pingText: 0", shown);
 
 		Launch.Do("call Scoreboard Close_ScoreboardPanel");
 		Assert.False(Rc.sb.scoreBoardPanel.activeSelf);

@@ -68,6 +68,7 @@ public class RoundTests
 		Assert.Equal(3, Status);
 		Assert.False(Rc.ru.winImage.gameObject.activeSelf);
 		Assert.Equal("Draw", Rc.ru.ffaWinText.text);
+		Assert.True(Rc.ru.ffaWinText.gameObject.activeSelf);
 		Launch.Do("wait 5");
 		Assert.Equal(1250, PlayerPrefs.GetInt("PlayerCurrentCash"));
 
@@ -78,10 +79,13 @@ public class RoundTests
 		Assert.Equal(4, Status);
 		Assert.Equal(PhotonNetwork.player, Rc.winningPlayer);
 		Assert.StartsWith("Ann won", Rc.ru.ffaWinText.text);
+		Assert.True(Rc.ru.ffaWinText.gameObject.activeSelf);
 		Launch.Do("wait 5");
 		Assert.Equal(1000 + 350 + 25 * 50, PlayerPrefs.GetInt("PlayerCurrentCash"));
 
-		Launch.Do("wait 5", "wait 302");
+		Launch.Do("wait 5");
+		Assert.False(Rc.ru.ffaWinText.gameObject.activeSelf);
+		Launch.Do("wait 302");
 		Assert.Equal(4, Status);
 		Assert.Null(Rc.winningPlayer);
 		Assert.Equal("No winning player", Rc.ru.ffaWinText.text);

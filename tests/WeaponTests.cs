@@ -123,12 +123,13 @@ public class WeaponTests
 
 		Vector3 start = rc.ourPlayer.transform.position;
 		Launch.Do("call RoomUI Press_JumpButton", "call RoomUI Press_CrounchButton", "axis Horizontal 1", "axis Mouse X 1", "wait 0.2");
-		Assert.True(body.isJumping);
-		Assert.True(body.isCrouching);
+		Assert.True(rc.ourPlayer.transform.position.y > start.y);
+		Assert.True(body.playerCamera.position.y < rc.FollowCam[0].position.y);
 		Assert.True(rc.ourPlayer.transform.position.x > start.x);
 		Assert.True(rc.ourPlayer.transform.eulerAngles.y > 0);
 
-		Launch.Do("axis Horizontal 0", "axis Mouse X 0", "call RoomUI Click_CameraButton", "wait 0.1");
+		Launch.Do("axis Horizontal 0", "axis Mouse X 0", "call RoomUI Press_CrounchButton", "call RoomUI Click_CameraButton", "wait 0.4");
+		Assert.Equal(start.y, rc.ourPlayer.transform.position.y);
 		Assert.Equal(rc.FollowCam[1].position, body.playerCamera.position);
 	}
 

@@ -25,7 +25,8 @@ public static class PhotonNetwork
     public static bool inRoom { get { return currentRoom != null; } }
     public static string playerName { get { return player.NickName; } set { player.NickName = value; } }
     public static double time { get { return 1000.0 + Time.time; } }
-    public static int GetPing() { return 50; }
+    // The server runs in this process, so the round trip is 0 ms.
+    public static int GetPing() { return 0; }
 
     public static bool offlineMode
     {

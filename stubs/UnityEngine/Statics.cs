@@ -56,7 +56,8 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static string lastOpenedURL;
-        public static void OpenURL(string url) { lastOpenedURL = url; }
+        // The browser that opens: one line with the URL, as Debug.Log writes.
+        public static void OpenURL(string url) { lastOpenedURL = url; Console.Out.WriteLine("Opening URL: " + url); }
     }
 
     public static class PlayerPrefs
