@@ -64,6 +64,7 @@ public class RoundTests
 		Assert.Equal(3, Status);
 		Assert.False(Rc.ru.winImage.gameObject.activeSelf);
 		Assert.Equal("Draw", Rc.ru.ffaWinText.text);
+		Assert.True(Rc.ru.ffaWinText.gameObject.activeSelf);
 		Launch.Do("wait 5");
 		Assert.Equal(1250, PlayerPrefs.GetInt("PlayerCurrentCash"));
 
@@ -76,10 +77,13 @@ public class RoundTests
 		Assert.Equal(4, Status);
 		Assert.Equal("Bob", Rc.winningPlayer.NickName);
 		Assert.StartsWith("Bob won", Rc.ru.ffaWinText.text);
+		Assert.True(Rc.ru.ffaWinText.gameObject.activeSelf);
 		Launch.Do("wait 5");
 		Assert.Equal(1000 + 150, PlayerPrefs.GetInt("PlayerCurrentCash"));
 
-		Launch.Do("wait 5", "wait 299");
+		Launch.Do("wait 5");
+		Assert.False(Rc.ru.ffaWinText.gameObject.activeSelf);
+		Launch.Do("wait 299");
 		Assert.Equal(4, Status);
 		Assert.Null(Rc.winningPlayer);
 		Assert.Equal("No winning player", Rc.ru.ffaWinText.text);
