@@ -34,7 +34,6 @@ public static class GameSettings {
 	public static bool Diffuse;
 	public static bool TimeOff;
 	public static bool ShowMessageBombMe;
-	public static bool DiffuseCreateUI;
 	public static string C4Who = string.Empty;
 
 	public static Sprite currentScopeTexture;

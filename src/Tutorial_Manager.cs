@@ -20,8 +20,6 @@ public class Tutorial_Manager : MonoBehaviour {
 	[HideInInspector]
 	public ButtonType currentStep = ButtonType.LookAround;
 	[HideInInspector]
-	public bool tutorialFinished;
-	[HideInInspector]
 	public bool killedWithPistol;
 	[HideInInspector]
 	public bool weaponBought;
@@ -111,7 +109,6 @@ public class Tutorial_Manager : MonoBehaviour {
 			}
 		}
 
-		tutorialFinished = true;
 		rc.ru.ShowTutorialActionInfoText (LocalizationStrings.Instance.TutorialCompleted);
 		yield return new WaitForSeconds (3f);
 		yield return StartCoroutine (rc.ru.FadeScreen (true, 2, 0));

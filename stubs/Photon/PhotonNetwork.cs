@@ -54,11 +54,6 @@ public static class PhotonNetwork
 
     public static PhotonPlayer[] playerList { get { return currentRoom != null ? currentRoom.players.ToArray() : new PhotonPlayer[0]; } }
 
-    public static PhotonPlayer[] otherPlayers
-    {
-        get { return currentRoom != null ? currentRoom.players.FindAll(p => p != player).ToArray() : new PhotonPlayer[0]; }
-    }
-
     public static int countOfPlayers
     {
         get
@@ -69,7 +64,6 @@ public static class PhotonNetwork
             return total;
         }
     }
-
 
     public static bool ConnectUsingSettings(string gameVersion)
     {
@@ -114,16 +108,7 @@ public static class PhotonNetwork
 
     public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
-        return Join(roomName, roomOptions ?? new RoomOptions(), true);
-    }
-
-    public static bool JoinRoom(string roomName)
-    {
-        return Join(roomName, null, false);
-    }
-
-    static bool Join(string roomName, RoomOptions options, bool createIfMissing)
-    {
+        RoomOptions options = roomOptions ?? new RoomOptions();
         if (!connected)
         {
             Debug.LogError("Join failed for room '" + roomName + "'. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnConnectedToMaster.");
@@ -145,16 +130,15 @@ public static class PhotonNetwork
             }
             if (state != ConnectionState.Connected) return;
             Room existing = PhotonServer.Rooms.Find(r => r.Name == roomName);
-            if (existing == null && createIfMissing)
+            if (existing == null)
             {
                 Room created = NewRoom(roomName, options);
                 PhotonServer.Rooms.Add(created);
                 EnterRoom(created, true);
             }
-            else if (existing == null || !existing.IsOpen || (existing.MaxPlayers > 0 && existing.PlayerCount >= existing.MaxPlayers))
+            else if (!existing.IsOpen || (existing.MaxPlayers > 0 && existing.PlayerCount >= existing.MaxPlayers))
             {
-                string message = existing == null ? "Game does not exist" : existing.IsOpen ? "Game full" : "Game closed";
-                Engine.SendToAll("OnPhotonJoinRoomFailed", (object)new object[] { (short)(existing == null ? 32758 : 32765), message });
+                Engine.SendToAll("OnPhotonJoinRoomFailed", (object)new object[] { (short)32765, existing.IsOpen ? "Game full" : "Game closed" });
             }
             else EnterRoom(existing, false);
         });

@@ -34,21 +34,8 @@ public struct PhotonMessageInfo
 
 public class PhotonStream
 {
-    readonly List<object> data = new List<object>();
-    int readIndex;
-
     public bool isWriting { get; private set; }
     public bool isReading { get { return !isWriting; } }
-
-    public PhotonStream(bool write, object[] incomingData)
-    {
-        isWriting = write;
-        if (incomingData != null) data.AddRange(incomingData);
-    }
-
-    public void SendNext(object obj) { if (isWriting) data.Add(obj); }
-
-    public object ReceiveNext() { return isReading && readIndex < data.Count ? data[readIndex++] : null; }
 }
 
 public class PhotonView : Photon.MonoBehaviour

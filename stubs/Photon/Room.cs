@@ -80,12 +80,4 @@ public class RoomOptions
     public string[] CustomRoomPropertiesForLobby = new string[0];
 }
 
-public class TypedLobby
-{
-    public string name;
-    public LobbyType type;
-    public static readonly TypedLobby Default = new TypedLobby();
-
-    public TypedLobby() { name = string.Empty; type = LobbyType.Default; }
-    public TypedLobby(string name, LobbyType type) { this.name = name; this.type = type; }
-}
+public class TypedLobby { }

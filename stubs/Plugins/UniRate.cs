@@ -5,7 +5,6 @@ public class UniRate : MonoBehaviour
 {
     public static UniRate Instance { get; private set; }
 
-    public UniRateMarketType marketType = UniRateMarketType.GooglePlay;
     public string appBundleID = "APP_ID_PLACEHOLDER";
 
     void Awake() { Instance = this; }
@@ -15,8 +14,6 @@ public class UniRate : MonoBehaviour
     // The network is always available here, so the store page is opened at once.
     public void RateIfNetworkAvailable()
     {
-        Application.OpenURL(marketType == UniRateMarketType.AmazonAppstore
-            ? "amzn://apps/android?p=" + appBundleID
-            : "https://play.google.com/store/apps/details?id=" + appBundleID);
+        Application.OpenURL("https://play.google.com/store/apps/details?id=" + appBundleID);
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -147,14 +146,6 @@ namespace UnityEngine
                 if (found != null) return found;
             }
             return default(T);
-        }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (Component c in comps.ToArray())
-                if (c is MonoBehaviour mb) Engine.Call(mb, methodName, value == null ? new object[0] : new object[] { value });
         }
 
         static IEnumerable<GameObject> SceneObjects()

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not the real engine): Sprite, Texture2D, Camera, AudioSource/AudioClip, Canvas, Collider and BoxCollider.
+// Stand-in for the Unity engine (not the real engine): Sprite, Camera, AudioSource/AudioClip, Canvas, Collider and BoxCollider.
 using System;
 using System.Collections.Generic;
 
@@ -9,14 +9,6 @@ namespace UnityEngine
         public Sprite(string name) { this.name = name; }
     }
 
-    public class Texture : Object { }
-
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public int width, height;
-    }
-
     public class AudioClip : Object
     {
         public AudioClip(string name) { this.name = name; }
@@ -25,15 +17,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        // The first enabled camera tagged "MainCamera", as in Unity.
-        public static Camera main
-        {
-            get
-            {
-                foreach (Camera c in Object.FindObjectsOfType<Camera>()) if (c.CompareTag("MainCamera")) return c;
-                return null;
-            }
-        }
     }
 
     // An audio device that records what it was asked to play.
@@ -47,7 +30,6 @@ namespace UnityEngine
 
         public void Play() { played.Add(clip); }
         public void PlayOneShot(AudioClip clip) { played.Add(clip); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip); }
 
         internal override void EngineEnabled()
         {

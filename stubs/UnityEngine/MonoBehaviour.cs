@@ -14,10 +14,6 @@ namespace UnityEngine
         {
             if (routine != null && ReferenceEquals(routine.owner, this)) routine.done = true;
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in Engine.coroutines) if (ReferenceEquals(co.owner, this) && co.routine == routine) co.done = true;
-        }
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in Engine.coroutines) if (ReferenceEquals(co.owner, this)) co.done = true;
@@ -27,10 +23,6 @@ namespace UnityEngine
         public void CancelInvoke()
         {
             foreach (Engine.PendingInvoke inv in Engine.invokes) if (ReferenceEquals(inv.owner, this)) inv.cancelled = true;
-        }
-        public void CancelInvoke(string methodName)
-        {
-            foreach (Engine.PendingInvoke inv in Engine.invokes) if (ReferenceEquals(inv.owner, this) && inv.method == methodName) inv.cancelled = true;
         }
 
         public static void print(object message) { Debug.Log(message); }

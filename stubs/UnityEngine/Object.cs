@@ -13,8 +13,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
 
-        public int GetInstanceID() { return instanceId; }
-
         // Unity's rule: a destroyed object compares equal to null and converts to false.
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
         public static bool operator ==(Object a, Object b)
@@ -35,10 +33,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0f) { Engine.QueueDestroy(obj, t); }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Engine.Clone(original, null, false, Vector3.zero, Quaternion.identity);
-        }
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Engine.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
@@ -46,26 +40,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Engine.Clone(original, null, true, position, rotation);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Engine.Clone(original, parent, true, position, rotation);
-        }
-        public static Object Instantiate(Object original)
-        {
-            return Engine.Clone(original, null, false, Vector3.zero, Quaternion.identity);
-        }
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Engine.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
-        }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Engine.Clone(original, null, true, position, rotation);
-        }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Engine.Clone(original, parent, true, position, rotation);
         }
 
         // Live scene components that are active and (for behaviours) enabled.

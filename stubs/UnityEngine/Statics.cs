@@ -21,8 +21,6 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random();
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-        public static float value { get { return (float)rng.NextDouble(); } }
     }
 
     public static class Screen
@@ -54,7 +52,6 @@ namespace UnityEngine
         public static string version { get { return "1.50"; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static string lastOpenedURL;
         // The browser that opens: one line with the URL, as Debug.Log writes.
         public static void OpenURL(string url) { lastOpenedURL = url; Console.Out.WriteLine("Opening URL: " + url); }
@@ -136,8 +133,6 @@ namespace UnityEngine
     public static class RemoteSettings
     {
         public static float GetFloat(string key, float defaultValue = 0f) { return defaultValue; }
-        public static int GetInt(string key, int defaultValue = 0) { return defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { return defaultValue; }
     }
 
     // Ray casts against the colliders of active scene objects.

@@ -85,16 +85,13 @@ namespace UnityEngine.UI
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
         [SerializeField] string m_Text = "";
-        [SerializeField] int m_CharacterLimit;
 
-        public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = Math.Max(0, value); text = m_Text; } }
         public string text
         {
             get { return m_Text; }
             set
             {
                 string v = value ?? "";
-                if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit) v = v.Substring(0, m_CharacterLimit);
                 if (v == m_Text) return;
                 m_Text = v;
                 onValueChanged.Invoke(v);
