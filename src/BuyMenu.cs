@@ -253,7 +253,7 @@ public class BuyMenu : MonoBehaviour
 
                 if (weaponTypesButtons[i].transform.childCount > 1)
                 {
-                    weaponTypesButtons[i].transform.GetChild(1).GetComponent<RectTransform>().localScale = new Vector3(1.1f, 1.1f, 1.0f);
+                    weaponTypesButtons[i].transform.GetChild(1).GetComponent<RectTransform>().localScale = new Vector3(1.0f, 1.0f, 1.0f);
                 }
 
                 
@@ -494,7 +494,7 @@ public class BuyMenu : MonoBehaviour
 
 	public void Click_Buy_SecondaryWeapon(int secondaryWeaponOrder)
 	{
-		if (RoomController.Instance.totalCash >= secondaryWeaponsTmp[secondaryWeaponOrder].obfuscatedPrice && PlayerProfile.Instance.IsSecondaryWeaponUnlocked(secondaryWeaponOrder))
+		if (RoomController.Instance.totalCash >= secondaryWeaponsTmp[secondaryWeaponOrder].obfuscatedPrice)
 		{
 			if (PlayerProfile.Instance.IsSecondaryWeaponUnlocked(secondaryWeaponOrder) || rc.IsTutorialRoom)
 			{

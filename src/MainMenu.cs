@@ -23,7 +23,7 @@ public class MainMenu : Photon.MonoBehaviour {
 	private int totalPlayers, totalRooms;
 	private int selectedRoom =-1, currentPing = -1;
 	private int selectedPlayerLimit, selectedGameMode, selectedSpecRoom, selectedLanguages, selectedQuality, selectedMap,selectedKillLimit = 1;
-	private int[] playerLimits = {6,6,8,10};
+	private int[] playerLimits = {4,6,8,10};
 	private string[] specRoom = { "CLOSE", "OPEN" };
 
 
@@ -1188,8 +1188,7 @@ public class MainMenu : Photon.MonoBehaviour {
 			return 0;
 		} else if (Application.systemLanguage == SystemLanguage.Turkish) {
 			return 1;
-		} else if (Application.systemLanguage == SystemLanguage.Dutch) {
-			// Dutch returns index 2, which languagesNames lists as "German".
+		} else if (Application.systemLanguage == SystemLanguage.German) {
 			return 2;
 		} else if (Application.systemLanguage == SystemLanguage.Russian) {
 			return 3;

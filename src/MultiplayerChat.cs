@@ -45,8 +45,8 @@ public class MultiplayerChat : Photon.MonoBehaviour {
             //If keyboard is closed
             if (keyboard.done || keyboard.wasCanceled)
             {
-                //Get the text if we do not enter the chat state "None", which is to cancel the keyboard.
-                if (chatState != ChatState.None)
+                //Get the text if we do not enter the chat state "None" and the keyboard was not canceled.
+                if (chatState != ChatState.None && !keyboard.wasCanceled)
                 {
                     //Ignore empty messages
                     if (keyboard.text != string.Empty)
@@ -167,10 +167,12 @@ public class MultiplayerChat : Photon.MonoBehaviour {
 
     private void DeleteFeed(Transform feedParent, int deletedChild)
     {
-        // Destroy takes effect at end of frame, so childCount does not drop until then.
+        // Destroy takes effect at end of frame, so the child is detached first to make childCount drop now.
         if (feedParent.childCount > 0)
         {
-            Destroy(feedParent.GetChild(deletedChild).gameObject);
+            Transform deletedFeed = feedParent.GetChild(deletedChild);
+            deletedFeed.parent = null;
+            Destroy(deletedFeed.gameObject);
         }
     }
 

@@ -216,7 +216,7 @@ public class RoomUI : MonoBehaviour {
 
     private void HandleFireButton()
     {
-        if (isFireButtonActive)
+        if (isFireButtonActive && rc.ourPlayer != null)
         {
             // Only a full press counts, because the axis must read exactly 1. A partial axis value
             // falls to the else branch and stops firing.
@@ -1176,6 +1176,7 @@ public class RoomUI : MonoBehaviour {
 			// The fade-out runs at double speed, about 0.5 s.
 			alphaReloadTip -= Time.deltaTime * 2f;
 		}
+		Destroy (reloadButtonOutline);
 
 		Check_Pressed_Reload (true);
 

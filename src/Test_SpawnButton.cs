@@ -48,10 +48,9 @@ public class Test_SpawnButton : Photon.MonoBehaviour {
 			} else if (!rc.IsTutorialRoom) {
 
 				// Free-for-all treats both lists as one pool. With 4 A points and 4 B points the
-				// draw runs from -6 to 5, and a draw of 5 picks B point 1.
-				int randomNumber = System.Math.Abs(UnityEngine.Random.Range(
-					-(rc.teamASpawnPoints.Count - 1 + rc.teamBSpawnPoints.Count - 1),
-					rc.teamASpawnPoints.Count - 1 + rc.teamBSpawnPoints.Count - 1));
+				// draw runs from 0 to 7, and a draw of 5 picks B point 1.
+				int randomNumber = UnityEngine.Random.Range(0,
+					rc.teamASpawnPoints.Count + rc.teamBSpawnPoints.Count);
 				
 				if (randomNumber < rc.teamASpawnPoints.Count)
 					spawnPoint = rc.teamASpawnPoints [randomNumber];

@@ -182,6 +182,13 @@ public class MenuTests
 		Assert.Contains("TestTools/Input_ApplicationVersion: 1.5\n", shown);
 		Assert.Contains("TestTools/Input_RemoteVersion: 0\n", shown);
 
+		// a device whose numbers use a decimal comma reads the version "1.50" as 1.5 too
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try { shown = Launch.Do("quit") + Launch.Again() + Launch.Do("show"); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+		Assert.Contains("TestTools/Input_ApplicationVersion: 1,5\n", shown);
+
 		Launch.Do("call TestAdmob LoadAdScene");
 		Assert.Equal("AdmobTest", SceneManager.GetActiveScene().name);
 		Assert.False(MainMenu.Instance.gameObject.activeSelf);

@@ -117,6 +117,13 @@ public class RoomTests
 		Launch.Do("call MultiplayerChat Click_ChatButton", "keyboard    ", "wait 0.1");
 		Assert.Equal(1, feed.childCount);
 
+		// typed, then the keyboard canceled: nothing is sent
+		Launch.Do("call MultiplayerChat Click_ChatButton");
+		TouchScreenKeyboard.current.text = "not sent";
+		TouchScreenKeyboard.current.wasCanceled = true;
+		Launch.Do("wait 0.1");
+		Assert.Equal(1, feed.childCount);
+
 		for (int i = 1; i <= 7; i++)
 			Launch.Do("call MultiplayerChat Click_ChatButton", "keyboard message " + i, "wait 0.1");
 		Assert.Equal(6, feed.childCount);

@@ -44,8 +44,9 @@ public class TutorialTests
 		Shows(Tutorial_Manager.ButtonType.MoveJoystick, "Use the joystick to move");
 		Launch.Do("axis Vertical 1", "wait 0.2", "axis Vertical 0", "wait 1.5");
 		Shows(Tutorial_Manager.ButtonType.Buy, "Open the buy menu and buy a pistol");
-		Launch.Do("call BuyMenu Click_OpenBuyMenu", "call BuyMenu Click_Buy_SecondaryWeapon 1", "wait 1.5");
-		Assert.Equal("P228", RoomController.Instance.ourPlayer.playerWeapons.currentSelectedWeapon.weaponName);
+		// the tutorial sells a pistol that is not unlocked yet
+		Launch.Do("call BuyMenu Click_OpenBuyMenu", "call BuyMenu Click_Buy_SecondaryWeapon 3", "wait 1.5");
+		Assert.Equal("DEAGLE", RoomController.Instance.ourPlayer.playerWeapons.currentSelectedWeapon.weaponName);
 		Shows(Tutorial_Manager.ButtonType.Fire, "Fire your pistol");
 
 		// A reload before the pistol kill does not count.

@@ -44,7 +44,7 @@ namespace UnityEngine
         public static bool visible { get; set; } = true;
     }
 
-    public enum SystemLanguage { Arabic, Dutch, English, French, German, Russian, Swedish, Turkish, Unknown }
+    public enum SystemLanguage { Arabic, English, French, German, Russian, Swedish, Turkish, Unknown }
     public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer, WindowsPlayer, OSXPlayer }
 
     public static class Application
