@@ -35,7 +35,7 @@ public class ObjectPooler : MonoBehaviour {
         concretePool = new List<GameObject>();
         for(int i=0; i<maxConcrete; i++)
         {
-            GameObject obj = (GameObject)Instantiate(concreteParticles, transform.position, transform.rotation);
+            GameObject obj = Instantiate(concreteParticles, transform.position, transform.rotation);
             obj.transform.SetParent(pooledObjectParent);
             obj.SetActive(false);
             concretePool.Add(obj);

@@ -348,7 +348,7 @@ public class RoomUI : MonoBehaviour {
 			winImage.gameObject.SetActive(false);
 			// With no winner the localized no-winner string is shown. Otherwise it is the nickname
 			// followed by the localized "won".
-			ffaWinText.text = rc.winningPlayer == null ? LocalizationStrings.Instance.NoWinningPlayer.ToString() : rc.winningPlayer.NickName + " " + LocalizationStrings.Instance.Won + "\n\n";
+			ffaWinText.text = rc.winningPlayer == null ? LocalizationStrings.Instance.NoWinningPlayer : rc.winningPlayer.NickName + " " + LocalizationStrings.Instance.Won + "\n\n";
 			ffaWinText.gameObject.SetActive (true);
             roundScoresPanel.SetActive(false);
             if (!rc.IsTutorialRoom)
@@ -733,7 +733,7 @@ public class RoomUI : MonoBehaviour {
 				fpsLookTouch.isActive = true;
 				fpsLookTouch.touchID = touchID;
 				fpsLookTouch.touchOffset = initialTouchPos;
-				fpsLookTouch.currentTouchPos = (Vector2)initialTouchPos;
+				fpsLookTouch.currentTouchPos = initialTouchPos;
 
 
 				if (rc.IsTutorialRoom && !Tutorial_Manager.Instance.IsButtonPressed (Tutorial_Manager.ButtonType.LookAround) &&

@@ -141,7 +141,7 @@ public class Scoreboard : MonoBehaviour
         {
             for (int i = 0; i < teamTmp.Count; i++)
             {
-                GameObject scrListItemTMP = Instantiate(scrListItemPrefab, parentRect) as GameObject;
+                GameObject scrListItemTMP = Instantiate(scrListItemPrefab, parentRect);
                 scrListItemTMP.GetComponent<ScoreboardListItem>().SetPlayerNameText(teamTmp[i].NickName);
                 // Assumes every player has Kills, Deaths and Ping custom properties set; a missing
                 // key fails here.
