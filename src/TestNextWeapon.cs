@@ -98,7 +98,7 @@ public class TestNextWeapon : MonoBehaviour
  
     public void ToggleVisibility()
     {
-        panel.SetActive(panel.GetActive() == false);
+        panel.SetActive(panel.activeSelf == false);
     }
 
     /// <summary>

@@ -26,7 +26,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
 
         public bool activeSelf { get { return activeFlag; } }
-        public bool GetActive() { return activeFlag; }
         public bool activeInHierarchy
         {
             get
