@@ -414,8 +414,7 @@ public class RoomUI : MonoBehaviour {
 		// roughly 4.95 s. The width is fraction × 282.5, so 0.5 gives 141.25 wide at a fixed 7.5
 		// high.
 		C4Create += Time.deltaTime / 5.0f;
-		float ree = (C4Create * 282.5f);
-		BombI.rectTransform.sizeDelta = new Vector2 (ree, 7.5f);
+		BombI.rectTransform.sizeDelta = new Vector2 (C4Create * 282.5f, 7.5f);
 		// Completion sets the plant flags and a jump flag, and it hides the bar. C4Create is not
 		// reset here; Reset_BombI_C4 does that on release.
 		if (C4Create > 0.99f) {
@@ -437,8 +436,7 @@ public class RoomUI : MonoBehaviour {
 		// 0.5 × 282.5 = 141.25 wide.
 		DefuseCreate += Time.deltaTime / 8.0f;
 
-		float ree = (DefuseCreate * 282.5f);
-		BombI.rectTransform.sizeDelta = new Vector2 (ree, 7.5f);
+		BombI.rectTransform.sizeDelta = new Vector2 (DefuseCreate * 282.5f, 7.5f);
 		if (DefuseCreate > 0.99f) {
             // In the tutorial the defuse goes to the scene's Tutorial_C4 instead of the networked
             // player.
@@ -1511,11 +1509,9 @@ public class RoomUI : MonoBehaviour {
 
 	private void SetLeaveRoomAttentionPanel(bool value){
 		if (value == true) {
-			// 250 is passed to SetRewardCash. The panel then shows rc.totalRewardCash, which may
-			// differ from 250.
-			int leaveRewardInfo = 250;
-
-			rc.SetRewardCash(leaveRewardInfo);
+			// The draw cash is passed to SetRewardCash. The panel then shows rc.totalRewardCash, which
+			// may differ from it.
+			rc.SetRewardCash(CashSystem.DrawCash);
 			leaveRoomAttentionCash.text = (rc.totalRewardCash).ToString ();
 		}
 
@@ -1528,9 +1524,9 @@ public class RoomUI : MonoBehaviour {
 		int kills = (int)PhotonNetwork.player.CustomProperties["Kills"];
 
 		teamRewardCashText.text = teamCash.ToString ();
-		// Each kill pays 50. For example, 4 kills with team cash 300 gives a kill cash of 200 and
-		// a total of 500.
-		int killCashValue = kills * 50;
+		// Each kill pays KillCash, 50. For example, 4 kills with team cash 300 gives a kill cash of
+		// 200 and a total of 500.
+		int killCashValue = kills * CashSystem.KillCash;
 		killRewardCashText.text = killCashValue.ToString ();
 		killCountInfoText.text = LocalizationStrings.Instance.Kill + " x " + kills.ToString ();
 		totalRewardText.text = (teamCash + killCashValue).ToString ();
