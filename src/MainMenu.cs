@@ -948,16 +948,15 @@ public class MainMenu : Photon.MonoBehaviour {
 			}
 			// True only when SpecMode is not "OPEN"; rooms created with "OPEN" are kept out of
 			// quick join and the room list, so the tutorial room (created "OPEN") never shows up.
-			bool roomIsOpen = (string)thisRoom.CustomProperties ["SpecMode"] != "OPEN";
-			if (roomHasVacancy && roomHasCorrectGameMode && roomIsOpen) {
-				// Despite the name, this is the number of free slots (MaxPlayers minus
-				// PlayerCount), so a lower key means a fuller room. Example: 10 max with 7 players
-				// gives key 3.
-				int occupiedSlots = thisRoom.MaxPlayers - thisRoom.PlayerCount;
-				if (!availableRoomsDictionary.ContainsKey (occupiedSlots)) {
-					availableRoomsDictionary.Add (occupiedSlots, new List<RoomInfo> ());
+			bool roomIsPublic = (string)thisRoom.CustomProperties ["SpecMode"] != "OPEN";
+			if (roomHasVacancy && roomHasCorrectGameMode && roomIsPublic) {
+				// The number of free slots (MaxPlayers minus PlayerCount), so a lower key means a
+				// fuller room. Example: 10 max with 7 players gives key 3.
+				int freeSlots = thisRoom.MaxPlayers - thisRoom.PlayerCount;
+				if (!availableRoomsDictionary.ContainsKey (freeSlots)) {
+					availableRoomsDictionary.Add (freeSlots, new List<RoomInfo> ());
 				}
-				availableRoomsDictionary [occupiedSlots].Add (thisRoom);
+				availableRoomsDictionary [freeSlots].Add (thisRoom);
 			}
 		}
 
@@ -1375,16 +1374,16 @@ public class MainMenu : Photon.MonoBehaviour {
 			// mode with that exact name or currentGameMode is null and the next line throws.
 			GameSettings.currentGameMode = GetGameModeByName ((string)PhotonNetwork.room.CustomProperties ["GameMode"]);
 
-			Transform _levelBoundaries = _refPointsOnNewLevel.Find ("Hegrenades");
+			Transform _grenadeSpots = _refPointsOnNewLevel.Find ("Hegrenades");
 			// Weapon modes drop every grenade pickup spot and hide the parent; other modes spawn
 			// one GrenadeSpotPrefab per child transform and link it to the room controller.
 			if (GameSettings.currentGameMode.isWeaponMode) {
-				foreach (Transform child in _levelBoundaries) {
+				foreach (Transform child in _grenadeSpots) {
 					Destroy (child.gameObject);
 				}
-				_levelBoundaries.gameObject.SetActive (false);
+				_grenadeSpots.gameObject.SetActive (false);
 			} else {
-				foreach (Transform child in _levelBoundaries) {
+				foreach (Transform child in _grenadeSpots) {
 					GameObject obj = Instantiate (GrenadeSpotPrefab, child.position, child.rotation);
 					GrenadeSpot gs = obj.GetComponent<GrenadeSpot> ();
 					gs.rc = rc;

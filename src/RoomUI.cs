@@ -134,7 +134,7 @@ public class RoomUI : MonoBehaviour {
 	private float swipeTime = 0;
 	private float keepRotatingTime = 0;
 	private float previousTouchDirX;
-    private int defuseBas = 0;
+    private int defuseSoundPlayed = 0;
     [HideInInspector]
     public float C4Create = 0.0f;
     [HideInInspector]
@@ -574,11 +574,11 @@ public class RoomUI : MonoBehaviour {
 
 	//bomb diffused
 	public IEnumerator UpdateText_Defused(float showTime){
-        // defuseBas makes the sound play and the defuse button hide only once while the message
-        // shows. It is reset to 0 after the message ends.
-        if(defuseBas == 0){
+        // defuseSoundPlayed makes the sound play and the defuse button hide only once while the
+        // message shows. It is reset to 0 after the message ends.
+        if(defuseSoundPlayed == 0){
 			SoundManager.Instance.PlayDefuseSound ();
-            defuseBas = 1;
+            defuseSoundPlayed = 1;
             diffuseButton.SetActive(false);
         }
       
@@ -593,7 +593,7 @@ public class RoomUI : MonoBehaviour {
 		}
 		bombDiffusedText.GetComponentInChildren<Text>().text = string.Empty;
 		bombDiffusedText.gameObject.SetActive (false);
-        defuseBas = 0;
+        defuseSoundPlayed = 0;
         // Diffuse is cleared only after the full display time.
         GameSettings.Diffuse = false;
 		yield return null;

@@ -48,12 +48,12 @@ public class TestMainMenu : Photon.MonoBehaviour
         int testRoomMaxPlayers = 20;
         string testRoomGameMode = _GameMode.FFA.ToString();
         string testRoomSpecMode = "OPEN";
-        int testRoomLives = 100;
+        int testRoomKillLimit = 100;
         // 30 * 60 * 10 = 18000, stored as the room's RoundDuration.
         float roundDuration = (30f * 60) * 10;
 
         Debug.Log("Test Room Created.");
-        StartCoroutine(JoinTestRoom(testRoomName, testRoomMapName, testRoomMaxPlayers, testRoomGameMode, testRoomSpecMode, roundDuration, testRoomLives));
+        StartCoroutine(JoinTestRoom(testRoomName, testRoomMapName, testRoomMaxPlayers, testRoomGameMode, testRoomSpecMode, roundDuration, testRoomKillLimit));
     }
     
     // Joins the newly or existing room
